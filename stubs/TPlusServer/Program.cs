@@ -36,13 +36,14 @@ namespace TPlusServer
                 HttpListenerContext context = listener.GetContext();
                 HttpListenerRequest request = context.Request;
                 string path = request.Url.AbsolutePath;
+                bool v1 = path.StartsWith("/TPlus/api/v1/");
                 string answer = "";
                 if (request.HttpMethod != "POST" || !path.EndsWith("/reportQuery/GetReportSolutionsByTitle")
-                    || !(path.StartsWith("/TPlus/api/v1/") || path.StartsWith("/TPlus/api/v2/")))
+                    || !(v1 || path.StartsWith("/TPlus/api/v2/")))
                 {
                     context.Response.StatusCode = 404;
                 }
-                else if (path.StartsWith("/TPlus/api/v1/") ? request.Headers["appkey"] == null : request.Headers["Authorization"] == null)
+                else if (request.Headers[v1 ? "appkey" : "Authorization"] == null)
                 {
                     context.Response.StatusCode = 401;
                 }
