@@ -27,7 +27,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
         private ColumnHeader columnHeader2;
         private ColumnHeader columnHeader3;
         private TextBox tb_Title;
-        private TabControl lv_groupItem;
+        private TabControl tc_reportData;
         private TabPage tablePage0;
         private Button btn_colSearch;
         private Label label3;
@@ -45,7 +45,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
         private Button btn_searchItem;
         private Label label4;
         private TextBox tb_search;
-        private ListView listView2;
+        private ListView lv_groupItem;
         private ColumnHeader columnHeader10;
         private ColumnHeader columnHeader11;
         private Button btn_groupItem;
@@ -81,7 +81,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.columnHeader3 = new System.Windows.Forms.ColumnHeader();
             this.tb_Title = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.lv_groupItem = new System.Windows.Forms.TabControl();
+            this.tc_reportData = new System.Windows.Forms.TabControl();
             this.tablePage0 = new System.Windows.Forms.TabPage();
             this.lv_col = new System.Windows.Forms.ListView();
             this.columnHeader4 = new System.Windows.Forms.ColumnHeader();
@@ -98,7 +98,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.label4 = new System.Windows.Forms.Label();
             this.tb_search = new System.Windows.Forms.TextBox();
             this.tabPage2 = new System.Windows.Forms.TabPage();
-            this.listView2 = new System.Windows.Forms.ListView();
+            this.lv_groupItem = new System.Windows.Forms.ListView();
             this.columnHeader10 = new System.Windows.Forms.ColumnHeader();
             this.columnHeader11 = new System.Windows.Forms.ColumnHeader();
             this.btn_groupItem = new System.Windows.Forms.Button();
@@ -106,7 +106,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.tb_group = new System.Windows.Forms.TextBox();
             this.tabPage3 = new System.Windows.Forms.TabPage();
             this.tb_request = new System.Windows.Forms.TextBox();
-            this.lv_groupItem.SuspendLayout();
+            this.tc_reportData.SuspendLayout();
             this.tablePage0.SuspendLayout();
             this.tabPage1.SuspendLayout();
             this.tabPage2.SuspendLayout();
@@ -192,19 +192,19 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.label2.TabIndex = 12;
             this.label2.Text = "双击切换报表数据";
             // 
-            // lv_groupItem
+            // tc_reportData
             // 
-            this.lv_groupItem.Controls.Add(this.tablePage0);
-            this.lv_groupItem.Controls.Add(this.tabPage1);
-            this.lv_groupItem.Controls.Add(this.tabPage2);
-            this.lv_groupItem.Controls.Add(this.tabPage3);
-            this.lv_groupItem.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.lv_groupItem.Location = new System.Drawing.Point(0, 0);
-            this.lv_groupItem.Name = "lv_groupItem";
-            this.lv_groupItem.SelectedIndex = 0;
-            this.lv_groupItem.Size = new System.Drawing.Size(1051, 604);
-            this.lv_groupItem.TabIndex = 13;
-            this.lv_groupItem.SelectedIndexChanged += new System.EventHandler(this.lv_groupItem_SelectedIndexChanged);
+            this.tc_reportData.Controls.Add(this.tablePage0);
+            this.tc_reportData.Controls.Add(this.tabPage1);
+            this.tc_reportData.Controls.Add(this.tabPage2);
+            this.tc_reportData.Controls.Add(this.tabPage3);
+            this.tc_reportData.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.tc_reportData.Location = new System.Drawing.Point(0, 0);
+            this.tc_reportData.Name = "tc_reportData";
+            this.tc_reportData.SelectedIndex = 0;
+            this.tc_reportData.Size = new System.Drawing.Size(1051, 604);
+            this.tc_reportData.TabIndex = 13;
+            this.tc_reportData.SelectedIndexChanged += new System.EventHandler(this.tc_reportData_SelectedIndexChanged);
             // 
             // tablePage0
             // 
@@ -353,7 +353,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             // 
             // tabPage2
             // 
-            this.tabPage2.Controls.Add(this.listView2);
+            this.tabPage2.Controls.Add(this.lv_groupItem);
             this.tabPage2.Controls.Add(this.btn_groupItem);
             this.tabPage2.Controls.Add(this.label5);
             this.tabPage2.Controls.Add(this.tb_group);
@@ -365,24 +365,24 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.tabPage2.Text = "分组项";
             this.tabPage2.UseVisualStyleBackColor = true;
             // 
-            // listView2
+            // lv_groupItem
             // 
-            this.listView2.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            this.lv_groupItem.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
             | System.Windows.Forms.AnchorStyles.Left)
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.listView2.CheckBoxes = true;
-            this.listView2.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
+            this.lv_groupItem.CheckBoxes = true;
+            this.lv_groupItem.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.columnHeader10,
             this.columnHeader11});
-            this.listView2.FullRowSelect = true;
-            this.listView2.GridLines = true;
-            this.listView2.HideSelection = false;
-            this.listView2.Location = new System.Drawing.Point(6, 60);
-            this.listView2.Name = "listView2";
-            this.listView2.Size = new System.Drawing.Size(1029, 507);
-            this.listView2.TabIndex = 14;
-            this.listView2.UseCompatibleStateImageBehavior = false;
-            this.listView2.View = System.Windows.Forms.View.Details;
+            this.lv_groupItem.FullRowSelect = true;
+            this.lv_groupItem.GridLines = true;
+            this.lv_groupItem.HideSelection = false;
+            this.lv_groupItem.Location = new System.Drawing.Point(6, 60);
+            this.lv_groupItem.Name = "lv_groupItem";
+            this.lv_groupItem.Size = new System.Drawing.Size(1029, 507);
+            this.lv_groupItem.TabIndex = 14;
+            this.lv_groupItem.UseCompatibleStateImageBehavior = false;
+            this.lv_groupItem.View = System.Windows.Forms.View.Details;
             // 
             // columnHeader10
             // 
@@ -465,7 +465,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             // 
             // splitContainer1.Panel2
             // 
-            this.splitContainer1.Panel2.Controls.Add(this.lv_groupItem);
+            this.splitContainer1.Panel2.Controls.Add(this.tc_reportData);
             this.splitContainer1.Size = new System.Drawing.Size(1409, 604);
             this.splitContainer1.SplitterDistance = 354;
             this.splitContainer1.TabIndex = 15;
@@ -477,7 +477,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             this.Controls.Add(this.panel1);
             this.Name = "ReportInfo";
             this.Text = "T+报表信息";
-            this.lv_groupItem.ResumeLayout(false);
+            this.tc_reportData.ResumeLayout(false);
             this.tablePage0.ResumeLayout(false);
             this.tablePage0.PerformLayout();
             this.tabPage1.ResumeLayout(false);
@@ -574,7 +574,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             JArray jsonObj = JArray.Parse(result);
             this.result = jsonObj;
             lv_reportInfo.Items.Clear();
-            listView2.Items.Clear();
+            lv_groupItem.Items.Clear();
             lv_searchItem.Items.Clear();
             lv_col.Items.Clear();
 
@@ -620,7 +620,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
                 ListViewItem item = new ListViewItem();
                 item.Text = item_text_1;
                 item.SubItems.Add(item_text_2);
-                listView2.Items.Add(item);
+                lv_groupItem.Items.Add(item);
             }
         }
 
@@ -632,7 +632,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             }
             lv_col.Items.Clear();
             lv_searchItem.Items.Clear();
-            listView2.Items.Clear();
+            lv_groupItem.Items.Clear();
 
             if (lv_reportInfo.SelectedItems.Count == 0)
             {
@@ -669,7 +669,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
                 ListViewItem item = new ListViewItem();
                 item.Text = item_text_1;
                 item.SubItems.Add(item_text_2);
-                listView2.Items.Add(item);
+                lv_groupItem.Items.Add(item);
             }
         }
 
@@ -738,17 +738,17 @@ namespace Lanmeria.TP.OpenAPI.Demo
             {
                 return;
             }
-            cur_find_group_row_index = find_list_text(listView2, cur_find_group_row_index, tb_group.Text);
+            cur_find_group_row_index = find_list_text(lv_groupItem, cur_find_group_row_index, tb_group.Text);
 
             if (cur_find_group_row_index < 0)
             {
                 MessageBox.Show("未找到查询项");
                 return;
             }
-            listView2.SelectedItems.Clear();//清除选择项
-            listView2.Items[cur_find_group_row_index].Selected = true;//选中项
-            listView2.Items[cur_find_group_row_index].Focused = true;//定位到项
-            listView2.EnsureVisible(cur_find_group_row_index);//显示在最前面
+            lv_groupItem.SelectedItems.Clear();//清除选择项
+            lv_groupItem.Items[cur_find_group_row_index].Selected = true;//选中项
+            lv_groupItem.Items[cur_find_group_row_index].Focused = true;//定位到项
+            lv_groupItem.EnsureVisible(cur_find_group_row_index);//显示在最前面
         }
 
         private void btn_searchItem_Click(object sender, EventArgs e)
@@ -775,14 +775,14 @@ namespace Lanmeria.TP.OpenAPI.Demo
             lv_searchItem.EnsureVisible(cur_find_search_row_index);//显示在最前面
         }
 
-        private void lv_groupItem_SelectedIndexChanged(object sender, EventArgs e)
+        private void tc_reportData_SelectedIndexChanged(object sender, EventArgs e)
         {
             tb_request.Text = string.Empty;
             if (lv_reportInfo.Items.Count == 0)
             {
                 return;
             }
-            if (lv_groupItem.SelectedTab == tabPage3)
+            if (tc_reportData.SelectedTab == tabPage3)
             {
                 ReportRequestDto reportRequestDto = new ReportRequestDto();
                 reportRequestDto.PageIndex = 1;
@@ -809,13 +809,13 @@ namespace Lanmeria.TP.OpenAPI.Demo
                         reportRequestDto.SearchItems.Add(searchItemDto);
                     }
                 }
-                if (listView2.CheckedItems.Count != 0)
+                if (lv_groupItem.CheckedItems.Count != 0)
                 {
-                    for (int index = 0; index < listView2.CheckedItems.Count; index++)
+                    for (int index = 0; index < lv_groupItem.CheckedItems.Count; index++)
                     {
                         GroupItemDto groupItemDto = new GroupItemDto();
 
-                        groupItemDto.ColumnName = listView2.CheckedItems[index].Text;
+                        groupItemDto.ColumnName = lv_groupItem.CheckedItems[index].Text;
 
 
 

@@ -59,7 +59,7 @@ namespace OpenAPIDemo.Tests
 
         static int FindNext(Form form, string textBox, string button, string listName, string text)
         {
-            Find<TabControl>(form, "lv_groupItem").SelectedTab = (TabPage)Find<Button>(form, button).Parent;
+            Find<TabControl>(form, "tc_reportData").SelectedTab = (TabPage)Find<Button>(form, button).Parent;
             Find<TextBox>(form, textBox).Text = text;
             Find<Button>(form, button).PerformClick();
             return Find<ListView>(form, listName).SelectedIndices.Cast<int>().Single();
@@ -78,7 +78,7 @@ namespace OpenAPIDemo.Tests
                 Assert.Equal(new[] { "VoucherDate", "VoucherCode", "PartnerName", "InventoryName", "Quantity", "Quantity2", "Amount" }, Column(form, "lv_col"));
                 Assert.Equal("往来单位", Column(form, "lv_col", 2)[2]);
                 Assert.Equal(new[] { "单据日期", "客户", "存货", "存货分类" }, Column(form, "lv_searchItem", 1));
-                Assert.Equal(new[] { "PartnerName", "InventoryName", "WarehouseName" }, Column(form, "listView2"));
+                Assert.Equal(new[] { "PartnerName", "InventoryName", "WarehouseName" }, Column(form, "lv_groupItem"));
             }
         }
 
@@ -101,7 +101,7 @@ namespace OpenAPIDemo.Tests
                     Assert.Equal(new[] { "ST_CurrentStockRpt" }, Column(form, "lv_reportInfo"));
                     Assert.Equal(new[] { "仓库", "存货编码", "现存量", "可用量" }, Column(form, "lv_col", 1));
                     Assert.Equal(new[] { "Warehouse", "Inventory" }, Column(form, "lv_searchItem"));
-                    Assert.Equal(new[] { "WarehouseName" }, Column(form, "listView2"));
+                    Assert.Equal(new[] { "WarehouseName" }, Column(form, "lv_groupItem"));
                 }
             }
             finally
@@ -122,7 +122,7 @@ namespace OpenAPIDemo.Tests
 
                 Assert.Equal(new[] { "PartnerName", "OrderQuantity", "OrderAmount", "ExecutedQuantity" }, Column(form, "lv_col"));
                 Assert.Equal(new[] { "VoucherDate", "Department", "Clerk" }, Column(form, "lv_searchItem"));
-                Assert.Equal(new[] { "部门名称", "业务员" }, Column(form, "listView2", 1));
+                Assert.Equal(new[] { "部门名称", "业务员" }, Column(form, "lv_groupItem", 1));
             }
         }
 
@@ -138,8 +138,8 @@ namespace OpenAPIDemo.Tests
                 Assert.Equal(0, FindNext(form, "tb_col", "btn_colSearch", "lv_col", "单据")); // new text: from the top again
                 Assert.Equal(2, FindNext(form, "tb_search", "btn_searchItem", "lv_searchItem", "存货"));
                 Assert.Equal(3, FindNext(form, "tb_search", "btn_searchItem", "lv_searchItem", "存货"));
-                Assert.Equal(0, FindNext(form, "tb_group", "btn_groupItem", "listView2", "名称"));
-                Assert.Equal(1, FindNext(form, "tb_group", "btn_groupItem", "listView2", "名称"));
+                Assert.Equal(0, FindNext(form, "tb_group", "btn_groupItem", "lv_groupItem", "名称"));
+                Assert.Equal(1, FindNext(form, "tb_group", "btn_groupItem", "lv_groupItem", "名称"));
             }
         }
 
@@ -152,8 +152,8 @@ namespace OpenAPIDemo.Tests
                 Find<ListView>(form, "lv_col").Items[0].Checked = true;
                 Find<ListView>(form, "lv_col").Items[4].Checked = true;
                 Find<ListView>(form, "lv_searchItem").Items[1].Checked = true;
-                Find<ListView>(form, "listView2").Items[2].Checked = true;
-                Find<TabControl>(form, "lv_groupItem").SelectedIndex = 3;
+                Find<ListView>(form, "lv_groupItem").Items[2].Checked = true;
+                Find<TabControl>(form, "tc_reportData").SelectedIndex = 3;
 
                 string json = Find<TextBox>(form, "tb_request").Text;
                 Assert.Contains("\n    \"request\": {", json.Replace("\r", ""));
