@@ -522,22 +522,16 @@ namespace Lanmeria.TP.OpenAPI.Demo
             {
                 try
                 {
-                    var appkey = _appkey;
-                    var appsecret = _appsecret;
-                    var orgid = _orgid;
-                    var access_token = _token_v2;
-
                     Dictionary<String, Object> extInfo = new Dictionary<string, object>()
                     {
-                        {"access_token",access_token}
+                        {"access_token",_token_v2}
                     };
                     Dictionary<String, Object> headers = new Dictionary<string, object>()
                     {
-                        {"appkey",appkey},
-                        {"orgid",fromOrgId?orgid:string.Empty},
-                        {"appsecret",appsecret}
+                        {"appkey",_appkey},
+                        {"orgid",fromOrgId?_orgid:string.Empty},
+                        {"appsecret",_appsecret}
                     };
-                    string privateKeyPath = this.privateKeyPath;
                     if (string.IsNullOrEmpty(privateKeyPath) || !File.Exists(privateKeyPath))
                     {
                         MessageBox.Show("请指定私钥路径！");
@@ -549,11 +543,10 @@ namespace Lanmeria.TP.OpenAPI.Demo
 
                     ITRestRequest request = new TRestRequest();
                     request.Method = TMethod.POST;
-                    string input = cmServerURL;
-                    string serviceUrl = input.Substring(0, input.IndexOf('/', input.IndexOf("//") + 2) + 1);
-                    request.Resource = input.Replace(serviceUrl, "") + "reportQuery/GetReportSolutionsByTitle";
+                    string serviceUrl = cmServerURL.Substring(0, cmServerURL.IndexOf('/', cmServerURL.IndexOf("//") + 2) + 1);
+                    request.Resource = cmServerURL.Replace(serviceUrl, "") + "reportQuery/GetReportSolutionsByTitle";
 
-                    string authString = @"{""appKey"":""" + appkey + @""",""authInfo"":""" + authInfo + @""",""orgId"":" + (fromOrgId ? orgid : ("\"" + string.Empty + "\"")) + "}";
+                    string authString = @"{""appKey"":""" + _appkey + @""",""authInfo"":""" + authInfo + @""",""orgId"":" + (fromOrgId ? _orgid : ("\"" + string.Empty + "\"")) + "}";
                     var authbase64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(authString));
                     request.AddParameter("Authorization", authbase64, TParameterType.HTTP_HEADER);
 
@@ -638,7 +631,7 @@ namespace Lanmeria.TP.OpenAPI.Demo
             {
                 return;
             }
-            int index = lv_reportInfo.SelectedItems[0].Index; ;
+            int index = lv_reportInfo.SelectedItems[0].Index;
             for (int index_cur = 0; index_cur < ((JArray)result[index]["TableCols"]).Count; index_cur++)
             {
                 string item_text_2 = (string)result[index]["TableCols"][index_cur]["Title"];
