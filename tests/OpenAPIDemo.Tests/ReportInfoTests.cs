@@ -16,7 +16,7 @@ using Xunit;
 
 namespace OpenAPIDemo.Tests
 {
-    /// <summary>The jobs of the report window, driven through its controls against the T+ server stand-in.</summary>
+    /// <summary>What the report window does, driven through its controls against the T+ server stand-in.</summary>
     public class ReportInfoTests
     {
         static readonly string port = StartServer();
